@@ -1,0 +1,88 @@
+using UnityEngine;
+
+[System.Serializable]
+public class WaterEnemy : MonoBehaviour
+{
+	public bool inTriggerEarth = false;
+	
+	public Vector3 PathVel = new Vector3(0,0,0);
+	
+	private PlayerControll playerControl;
+	private GenLevel gen_Level;
+	
+	// Use this for initialization
+	public void Awake ()
+	{
+		GameObject player = GameObject.FindGameObjectWithTag("player");
+		playerControl = (PlayerControll)player.GetComponent(typeof(PlayerControll));
+		
+		GameObject pole = GameObject.FindGameObjectWithTag("pole");
+		gen_Level = (GenLevel)pole.GetComponent(typeof(GenLevel));
+	}
+	
+	public void OnTriggerEnter2D (Collider2D col)
+	{
+		if(col.gameObject.tag == "earth" && !inTriggerEarth) {
+			inTriggerEarth = true;
+			
+			Vector2 vel = rigidbody2D.velocity;
+			
+			bool bot = (transform.position.y >= 0 ? true : false);
+			bool left = (transform.position.x >= 0 ? false : true);
+			
+			if(vel.x > 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left)) {
+				vel.x = Mathf.Abs(vel.x) * -1;
+				vel.y = Mathf.Abs(vel.y) * -1;
+			} else if(vel.x > 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left)) {
+				vel.x = Mathf.Abs(vel.x) * -1;
+				vel.y = Mathf.Abs(vel.y);
+			} else if(vel.x < 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left)) {
+				vel.x = Mathf.Abs(vel.x);
+				vel.y = Mathf.Abs(vel.y) * -1;
+			} else if(vel.x < 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left)) {
+				vel.x = Mathf.Abs(vel.x);
+				vel.y = Mathf.Abs(vel.y);
+			}
+			else {
+				float f = 1;
+				if(Mathf.Abs(col.transform.position.x - transform.position.x) < Mathf.Abs(col.transform.position.y - transform.position.y)) {
+					if(vel.x < 0) f = -1;
+					if(vel.y > 0 && col.transform.position.y - transform.position.y > 0) {
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*f, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left))
+							vel.x = Mathf.Abs(vel.x) * -1 * f;
+						vel.y = Mathf.Abs(vel.y) * -1;
+					} else if(vel.y < 0 && col.transform.position.y - transform.position.y < 0) {
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*f, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left))
+							vel.x = Mathf.Abs(vel.x) * -1 * f;
+						vel.y = Mathf.Abs(vel.y);
+					}
+				} else {
+					if(vel.y < 0) f = -1;
+					if(vel.x > 0 && col.transform.position.x - transform.position.x > 0) {
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y+gen_Level.bl_w*f, transform.position.z), bot, left))
+							vel.y = Mathf.Abs(vel.y) * -1 * f;
+						vel.x = Mathf.Abs(vel.x) * -1;
+					} else if(vel.x < 0 && col.transform.position.x - transform.position.x < 0) {
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y+gen_Level.bl_w*f, transform.position.z), bot, left))
+							vel.y = Mathf.Abs(vel.y) * -1 * f;
+						vel.x = Mathf.Abs(vel.x);
+					}
+				}
+			}
+			rigidbody2D.velocity = vel;
+		} else if(col.gameObject.tag == "path") {
+			playerControl.Loser();
+		} else if(col.gameObject.tag == "water") {
+			((WaterBlock)((GameObject)col.gameObject).GetComponent(typeof(WaterBlock))).overEnemy = true;
+		}
+	}
+	
+	public void OnTriggerExit2D (Collider2D col)
+	{
+		if(col.gameObject.tag == "earth") {
+			if(inTriggerEarth) inTriggerEarth = false;
+		} else if(col.gameObject.tag == "water") {
+			((WaterBlock)((GameObject)col.gameObject).GetComponent(typeof(WaterBlock))).overEnemy = false;
+		}
+	}
+}
