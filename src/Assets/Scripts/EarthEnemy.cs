@@ -89,7 +89,7 @@ public class EarthEnemy : MonoBehaviour
 
 				float bl = 1;
 
-				if(Mathf.Abs(col.transform.position.x - transform.position.x) >= Mathf.Abs(col.transform.position.y - transform.position.y))
+				if(Mathf.Abs(col.transform.position.x - transform.position.x) < Mathf.Abs(col.transform.position.y - transform.position.y))
 				{
 					if(vel.x < 0)
 						bl = -1;
