@@ -48,7 +48,6 @@ namespace UnityEngine
 			touching.Clear();
 			GUI.drawn.Clear();
 			pendingScene = null;
-			quit = false;
 			sceneName = name;
 			scenes[name]();
 		}
