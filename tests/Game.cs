@@ -89,11 +89,16 @@ static class Game
 	// From the player's start on the top earth straight down across the sea to the bottom earth.
 	public static void Cut() { Steer(KeyCode.DownArrow, 2.6f); }
 
+	// The first enemy that carries that script.
+	public static GameObject Enemy<T>() where T : MonoBehaviour
+	{
+		return GameObject.FindGameObjectsWithTag("enemy").First(e => e.GetComponent(typeof(T)) != null);
+	}
+
 	// An earth enemy put where the player is.
 	public static void EnemyOnPlayer()
 	{
-		GameObject enemy = GameObject.FindGameObjectsWithTag("enemy").First(e => e.GetComponent(typeof(EarthEnemy)) != null);
-		enemy.transform.position = GameObject.FindGameObjectWithTag("player").transform.position;
+		Enemy<EarthEnemy>().transform.position = GameObject.FindGameObjectWithTag("player").transform.position;
 		Engine.Frame();
 	}
 }

@@ -50,7 +50,7 @@ public class GameTests
 		Assert.Contains("player: audio calc_fill play", sounds);
 		Assert.Equal(0, Game.Count("path"));
 		Assert.Equal(598, Game.Count("water"));
-		GameObject waterEnemy = GameObject.FindGameObjectsWithTag("enemy").First(e => e.GetComponent(typeof(WaterEnemy)) != null);
+		GameObject waterEnemy = Game.Enemy<WaterEnemy>();
 		Assert.True(gen.IsWaterBlockByPos(waterEnemy.transform.position, true, true));
 		Assert.Equal(new[] { "Target: 50 / 70%", "Level: 1", "Lives: 15", "Score: 1 246" }, Game.Screen);
 		Assert.Equal(1246, PlayerPrefs.GetInt("HiScore1"));
@@ -101,7 +101,7 @@ public class GameTests
 		Game.Start();
 		GenLevel gen = Game.Play();
 		Game.Steer(KeyCode.DownArrow, 1);
-		GameObject waterEnemy = GameObject.FindGameObjectsWithTag("enemy").First(e => e.GetComponent(typeof(WaterEnemy)) != null);
+		GameObject waterEnemy = Game.Enemy<WaterEnemy>();
 		waterEnemy.transform.position = GameObject.FindGameObjectWithTag("path").transform.position;
 		Engine.Frame();
 		Assert.Equal(14, gen.lives);
