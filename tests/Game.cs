@@ -23,14 +23,21 @@ static class Game
 		get
 		{
 			if (server != null) return server;
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			server = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
+			server = FreeUrl();
 			Task.Run(() => HighScoreServer.Main(new[] { server }));
 			Thread.Sleep(300);
 			return server;
 		}
+	}
+
+	// An address on a free loopback port.
+	public static string FreeUrl()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		return url;
 	}
 
 	// A clean start: no saved keys, the generator's default seed, the scenes as the example builds them.

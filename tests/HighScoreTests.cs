@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +43,27 @@ public class HighScoreTests
 		Game.Click("High scores");
 		Game.Loaded();
 		Assert.Equal("Level", Game.Screen.Last());
+	}
+
+	[Fact]
+	public void AnAnswerWithoutTheOwnRowStillShowsTheTable()
+	{
+		string url = Game.FreeUrl();
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add(url);
+		listener.Start();
+		Task.Run(() =>
+		{
+			HttpListenerContext context = listener.GetContext();
+			byte[] reply = Encoding.UTF8.GetBytes("\n1\tAnn\t900\t4\n");
+			context.Response.OutputStream.Write(reply, 0, reply.Length);
+			context.Response.Close();
+		});
+		Game.Start(hiscoreUrl: url);
+		Game.Click("High scores");
+		Game.Loaded();
+		listener.Stop();
+		Assert.Equal(new[] { "Level", "1", "Ann", "900", "4" }, Game.Screen.Skip(7));
 	}
 
 	[Fact]

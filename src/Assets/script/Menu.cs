@@ -225,7 +225,7 @@ public class Menu : MonoBehaviour
             for (int i = 0;i <= 6;i++) {
                 ObjScore bscr = null;
                 if ((i > 0) && (HSC.arScores.length > 0) && (HSC.arScores.length >= i)) bscr = HSC.arScores[i-1] as ObjScore;
-                if ((bscr != null) && (bscr.Pos == HSC.curScore.Pos)) GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHSCur.box); 
+                if ((bscr != null) && (HSC.curScore != null) && (bscr.Pos == HSC.curScore.Pos)) GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHSCur.box); 
                 else GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHS.box);
                 if (i == 0) {
                     GUI.BeginGroup(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty);
