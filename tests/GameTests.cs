@@ -52,8 +52,9 @@ public class GameTests
 		Assert.Equal(598, Game.Count("water"));
 		GameObject waterEnemy = Game.Enemy<WaterEnemy>();
 		Assert.True(gen.IsWaterBlockByPos(waterEnemy.transform.position, true, true));
-		Assert.Equal(new[] { "Target: 50 / 70%", "Level: 1", "Lives: 15", "Score: 1 246" }, Game.Screen);
-		Assert.Equal(1246, PlayerPrefs.GetInt("HiScore1"));
+		// The 46 path blocks count once, with the first region met (the water enemy's): 50, then the 552 filled blocks: 1 062.
+		Assert.Equal(new[] { "Target: 50 / 70%", "Level: 1", "Lives: 15", "Score: 1 112" }, Game.Screen);
+		Assert.Equal(1112, PlayerPrefs.GetInt("HiScore1"));
 	}
 
 	[Fact]
@@ -130,7 +131,7 @@ public class GameTests
 		string output = Game.Output(() => { Game.Cut(); Game.Wait(2); });
 		Assert.Contains("notify: animation level_cleared", output);
 		Assert.DoesNotContain("interstitial", output);
-		Assert.Equal(new[] { 2, 16, 1246 }, new[] { PlayerPrefs.GetInt("GameLevel"), PlayerPrefs.GetInt("GameLives"), PlayerPrefs.GetInt("CurScore1") });
+		Assert.Equal(new[] { 2, 16, 1112 }, new[] { PlayerPrefs.GetInt("GameLevel"), PlayerPrefs.GetInt("GameLives"), PlayerPrefs.GetInt("CurScore1") });
 		Assert.Equal(2, gen.curLevel);
 		Assert.Equal(70, gen.lvlPrcnt);
 		Assert.Equal(26 * 46, Game.Count("water"));

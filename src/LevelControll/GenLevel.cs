@@ -564,6 +564,7 @@ public class GenLevel : MonoBehaviour
 						else if (cur_fill >= 0.3f) notifyAnimator.Play("good_job_30");
 						if (cur_fill >= 0.3f && audioOn) GameObject.FindGameObjectWithTag("bonus_goodjob").audio.Play(); // Воспроизведение звука при достижении заполнения в 3o%+
 					}
+					countPathBlock = 0; // путь считается один раз, с первой областью
 					if (curScoreLive < curScore/sepScoreLive) 
 					{ 
 						// Начисление бонусных баллов
