@@ -20,8 +20,8 @@ public class PlayerControll : MonoBehaviour
 	public AudioClip AudioLooserClip;
 	public AudioClip AudioCalcFillClip;
 	
-	private float p_x;
-	private float p_y;
+	private float maxPos_w;
+	private float maxPos_h;
 	
 	private GenLevel gen_Level;
 	
@@ -33,8 +33,8 @@ public class PlayerControll : MonoBehaviour
 	// Use this for initialization
 	public void Start ()
 	{
-		p_x = gen_Level.count_w/2*gen_Level.bl_w - gen_Level.bl_w/2;
-		p_y = gen_Level.count_h/2*gen_Level.bl_w - gen_Level.bl_w/2;
+		maxPos_w = gen_Level.count_w/2*gen_Level.bl_w - gen_Level.bl_w/2;
+		maxPos_h = gen_Level.count_h/2*gen_Level.bl_w - gen_Level.bl_w/2;
 		
 		resetPlayer();
 	}
@@ -53,19 +53,19 @@ public class PlayerControll : MonoBehaviour
 				if (Input.GetTouch(0).phase == TouchPhase.Moved)
 					delta = Input.GetTouch(0).deltaPosition;
 		
-			if((Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow) || delta.y > 0 && Mathf.Abs((float)delta.y) > Mathf.Abs((float)delta.x)) && speed.y <= 0 && !arWalls[0]) {
+			if((Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow) || delta.y > 0 && Mathf.Abs(delta.y) > Mathf.Abs(delta.x)) && speed.y <= 0 && !arWalls[0]) {
 				transform.position = centralPosPlayer();
-				if(path.Count <= 0 || speed.x != 0 || speed.y != (float)(-constSpeed))
+				if(path.Count <= 0 || speed.x != 0 || speed.y != -constSpeed)
 					speed = new Vector2(0,constSpeed);
-			}else if((Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow) || delta.y < 0 && Mathf.Abs((float)delta.y) > Mathf.Abs((float)delta.x)) && speed.y >= 0 && !arWalls[2]) {
+			}else if((Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow) || delta.y < 0 && Mathf.Abs(delta.y) > Mathf.Abs(delta.x)) && speed.y >= 0 && !arWalls[2]) {
 				transform.position = centralPosPlayer();
 				if(path.Count <= 0 || speed.x != 0 || speed.y != constSpeed)
 					speed = new Vector2(0,-constSpeed);
-			}else if((Input.GetKeyDown(KeyCode.D) || Input.GetKeyDown(KeyCode.RightArrow) || delta.x > 0 && Mathf.Abs((float)delta.x) > Mathf.Abs((float)delta.y)) && speed.x <= 0 && !arWalls[1]) {
+			}else if((Input.GetKeyDown(KeyCode.D) || Input.GetKeyDown(KeyCode.RightArrow) || delta.x > 0 && Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) && speed.x <= 0 && !arWalls[1]) {
 				transform.position = centralPosPlayer(); 			// along the central line only works the turn
-				if(path.Count <= 0 || speed.y != 0 || speed.x != (float)(-constSpeed))
+				if(path.Count <= 0 || speed.y != 0 || speed.x != -constSpeed)
 					speed = new Vector2(constSpeed,0);
-			}else if((Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow) || delta.x < 0 && Mathf.Abs((float)delta.x) > Mathf.Abs((float)delta.y)) && speed.x >= 0 && !arWalls[3]) {
+			}else if((Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow) || delta.x < 0 && Mathf.Abs(delta.x) > Mathf.Abs(delta.y)) && speed.x >= 0 && !arWalls[3]) {
 				transform.position = centralPosPlayer();
 				if(path.Count <= 0 || speed.y != 0 || speed.x != constSpeed)
 					speed = new Vector2(-constSpeed,0);
@@ -90,15 +90,15 @@ public class PlayerControll : MonoBehaviour
 		else
 			p.y = transform.position.y + ( -(transform.position.y%gen_Level.bl_w) - gen_Level.bl_w/2 );
 		
-		if (p.y >= p_y)
-			p.y = p_y;
-		else if (p.y <= -p_y)
-			p.y = -p_y;
+		if (p.y >= maxPos_h)
+			p.y = maxPos_h;
+		else if (p.y <= -maxPos_h)
+			p.y = -maxPos_h;
 		
-		if (p.x >= p_x)
-			p.x = p_x;
-		else if (p.x <= -p_x)
-			p.x = -p_x;
+		if (p.x >= maxPos_w)
+			p.x = maxPos_w;
+		else if (p.x <= -maxPos_w)
+			p.x = -maxPos_w;
 		return p;
 	}
 	/**
@@ -125,11 +125,11 @@ public class PlayerControll : MonoBehaviour
 		// earth
 		else if (col.gameObject.tag == "earth") {
 			if(path.Count > 0) {
-				GameObject[] wp = GameObject.FindGameObjectsWithTag("path");
-				foreach(GameObject wWater in wp) {
-					wWater.tag = "earth";
-					((SpriteRenderer)wWater.GetComponent(typeof(SpriteRenderer))).enabled = false;
-					((WaterBlock)wWater.GetComponent(typeof(WaterBlock))).isWater = false;
+				GameObject[] pathBlocks = GameObject.FindGameObjectsWithTag("path");
+				foreach(GameObject pathBlock in pathBlocks) {
+					pathBlock.tag = "earth";
+					((SpriteRenderer)pathBlock.GetComponent(typeof(SpriteRenderer))).enabled = false;
+					((WaterBlock)pathBlock.GetComponent(typeof(WaterBlock))).isWater = false;
 				}
 				path.Clear();
 				path_type = PathType.None;
@@ -137,9 +137,7 @@ public class PlayerControll : MonoBehaviour
 					audio.clip = AudioCalcFillClip;
 					audio.Play();
 				}
-				GameObject pole = GameObject.FindGameObjectWithTag("pole");
-				GenLevel gen = (GenLevel)pole.GetComponent(typeof(GenLevel));
-				gen.calcFill(wp.Length);
+				gen_Level.calcFill(pathBlocks.Length);
 			}
 		}
 		// path
@@ -255,10 +253,10 @@ public class PlayerControll : MonoBehaviour
 			gen_Level.lives -= 1;
 		
 		if(path.Count > 0) {
-			GameObject[] wp = GameObject.FindGameObjectsWithTag("path");
-			foreach(GameObject wWater in wp) {
-				wWater.tag = "water";
-				((SpriteRenderer)wWater.GetComponent(typeof(SpriteRenderer))).color = new Color(1, 1, 1);
+			GameObject[] pathBlocks = GameObject.FindGameObjectsWithTag("path");
+			foreach(GameObject pathBlock in pathBlocks) {
+				pathBlock.tag = "water";
+				((SpriteRenderer)pathBlock.GetComponent(typeof(SpriteRenderer))).color = new Color(1, 1, 1);
 			}
 			path.Clear();
 			path_type = PathType.None;
