@@ -87,19 +87,19 @@ public class EarthEnemy : MonoBehaviour
 						}
 				}
 
-				float bl = 1;
+				float sign = 1;
 
 				if(Mathf.Abs(col.transform.position.x - transform.position.x) < Mathf.Abs(col.transform.position.y - transform.position.y))
 				{
 					if(vel.x < 0)
-						bl = -1;
+						sign = -1;
 					
 					if(vel.y > 0)
 					{
 						if(col.transform.position.y - transform.position.y > 0)
 						{
-							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w*bl, transform.position.y - gen_Level.bl_w, transform.position.z), tUp, tLeft))
-								vel.x = Mathf.Abs(vel.x)*-1*bl;
+							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w*sign, transform.position.y - gen_Level.bl_w, transform.position.z), tUp, tLeft))
+								vel.x = Mathf.Abs(vel.x)*-1*sign;
 							vel.y = Mathf.Abs(vel.y)*-1;
 							rigidbody2D.velocity = vel;		
 							return;
@@ -110,21 +110,21 @@ public class EarthEnemy : MonoBehaviour
 					{
 						if(col.transform.position.y - transform.position.y < 0)
 						{
-							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w*bl, transform.position.y + gen_Level.bl_w, transform.position.z), tUp, tLeft))
-								vel.x = Mathf.Abs(vel.x)*-1*bl;
+							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w*sign, transform.position.y + gen_Level.bl_w, transform.position.z), tUp, tLeft))
+								vel.x = Mathf.Abs(vel.x)*-1*sign;
 							vel.y = Mathf.Abs(vel.y);							
 						}
 					}					
 				}else{
 					if(vel.y < 0)
-						bl = -1;
+						sign = -1;
 					
 					if(vel.x > 0)
 					{
 						if(col.transform.position.x - transform.position.x > 0)
 						{						
-							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x - gen_Level.bl_w, transform.position.y + gen_Level.bl_w*bl, transform.position.z), tUp, tLeft))
-								vel.y = Mathf.Abs(vel.y)*-1*bl;
+							if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x - gen_Level.bl_w, transform.position.y + gen_Level.bl_w*sign, transform.position.z), tUp, tLeft))
+								vel.y = Mathf.Abs(vel.y)*-1*sign;
 							vel.x = Mathf.Abs(vel.x)*-1;
 							rigidbody2D.velocity = vel;		
 							return;
@@ -135,8 +135,8 @@ public class EarthEnemy : MonoBehaviour
 					{
 						if(col.transform.position.x - transform.position.x < 0)
 						{						
-						if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w, transform.position.y + gen_Level.bl_w*bl, transform.position.z), tUp, tLeft))
-							vel.y = Mathf.Abs(vel.y)*-1*bl;
+						if(gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x + gen_Level.bl_w, transform.position.y + gen_Level.bl_w*sign, transform.position.z), tUp, tLeft))
+							vel.y = Mathf.Abs(vel.y)*-1*sign;
 						vel.x = Mathf.Abs(vel.x);
 						}
 					}

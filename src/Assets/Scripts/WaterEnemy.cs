@@ -13,11 +13,8 @@ public class WaterEnemy : MonoBehaviour
 	// Use this for initialization
 	public void Awake ()
 	{
-		GameObject player = GameObject.FindGameObjectWithTag("player");
-		playerControl = (PlayerControll)player.GetComponent(typeof(PlayerControll));
-		
-		GameObject pole = GameObject.FindGameObjectWithTag("pole");
-		gen_Level = (GenLevel)pole.GetComponent(typeof(GenLevel));
+		playerControl = (PlayerControll)GameObject.FindGameObjectWithTag("player").GetComponent(typeof(PlayerControll));
+		gen_Level = (GenLevel)GameObject.FindGameObjectWithTag("pole").GetComponent(typeof(GenLevel));
 	}
 	
 	public void OnTriggerEnter2D (Collider2D col)
@@ -27,44 +24,44 @@ public class WaterEnemy : MonoBehaviour
 			
 			Vector2 vel = rigidbody2D.velocity;
 			
-			bool bot = (transform.position.y >= 0 ? true : false);
-			bool left = (transform.position.x >= 0 ? false : true);
+			bool top = transform.position.y >= 0;
+			bool left = transform.position.x < 0;
 			
-			if(vel.x > 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left)) {
+			if(vel.x > 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), top, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), top, left)) {
 				vel.x = Mathf.Abs(vel.x) * -1;
 				vel.y = Mathf.Abs(vel.y) * -1;
-			} else if(vel.x > 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left)) {
+			} else if(vel.x > 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y, transform.position.z), top, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), top, left)) {
 				vel.x = Mathf.Abs(vel.x) * -1;
 				vel.y = Mathf.Abs(vel.y);
-			} else if(vel.x < 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left)) {
+			} else if(vel.x < 0 && vel.y > 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), top, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y+gen_Level.bl_w, transform.position.z), top, left)) {
 				vel.x = Mathf.Abs(vel.x);
 				vel.y = Mathf.Abs(vel.y) * -1;
-			} else if(vel.x < 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), bot, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left)) {
+			} else if(vel.x < 0 && vel.y < 0 && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y, transform.position.z), top, left) && !gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x, transform.position.y-gen_Level.bl_w, transform.position.z), top, left)) {
 				vel.x = Mathf.Abs(vel.x);
 				vel.y = Mathf.Abs(vel.y);
 			}
 			else {
-				float f = 1;
+				float sign = 1;
 				if(Mathf.Abs(col.transform.position.x - transform.position.x) < Mathf.Abs(col.transform.position.y - transform.position.y)) {
-					if(vel.x < 0) f = -1;
+					if(vel.x < 0) sign = -1;
 					if(vel.y > 0 && col.transform.position.y - transform.position.y > 0) {
-						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*f, transform.position.y-gen_Level.bl_w, transform.position.z), bot, left))
-							vel.x = Mathf.Abs(vel.x) * -1 * f;
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*sign, transform.position.y-gen_Level.bl_w, transform.position.z), top, left))
+							vel.x = Mathf.Abs(vel.x) * -1 * sign;
 						vel.y = Mathf.Abs(vel.y) * -1;
 					} else if(vel.y < 0 && col.transform.position.y - transform.position.y < 0) {
-						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*f, transform.position.y+gen_Level.bl_w, transform.position.z), bot, left))
-							vel.x = Mathf.Abs(vel.x) * -1 * f;
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w*sign, transform.position.y+gen_Level.bl_w, transform.position.z), top, left))
+							vel.x = Mathf.Abs(vel.x) * -1 * sign;
 						vel.y = Mathf.Abs(vel.y);
 					}
 				} else {
-					if(vel.y < 0) f = -1;
+					if(vel.y < 0) sign = -1;
 					if(vel.x > 0 && col.transform.position.x - transform.position.x > 0) {
-						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y+gen_Level.bl_w*f, transform.position.z), bot, left))
-							vel.y = Mathf.Abs(vel.y) * -1 * f;
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x-gen_Level.bl_w, transform.position.y+gen_Level.bl_w*sign, transform.position.z), top, left))
+							vel.y = Mathf.Abs(vel.y) * -1 * sign;
 						vel.x = Mathf.Abs(vel.x) * -1;
 					} else if(vel.x < 0 && col.transform.position.x - transform.position.x < 0) {
-						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y+gen_Level.bl_w*f, transform.position.z), bot, left))
-							vel.y = Mathf.Abs(vel.y) * -1 * f;
+						if(!gen_Level.IsWaterBlockByPos(new Vector3(transform.position.x+gen_Level.bl_w, transform.position.y+gen_Level.bl_w*sign, transform.position.z), top, left))
+							vel.y = Mathf.Abs(vel.y) * -1 * sign;
 						vel.x = Mathf.Abs(vel.x);
 					}
 				}
@@ -73,7 +70,7 @@ public class WaterEnemy : MonoBehaviour
 		} else if(col.gameObject.tag == "path") {
 			playerControl.Loser();
 		} else if(col.gameObject.tag == "water") {
-			((WaterBlock)((GameObject)col.gameObject).GetComponent(typeof(WaterBlock))).overEnemy = true;
+			((WaterBlock)col.gameObject.GetComponent(typeof(WaterBlock))).overEnemy = true;
 		}
 	}
 	
@@ -82,7 +79,7 @@ public class WaterEnemy : MonoBehaviour
 		if(col.gameObject.tag == "earth") {
 			if(inTriggerEarth) inTriggerEarth = false;
 		} else if(col.gameObject.tag == "water") {
-			((WaterBlock)((GameObject)col.gameObject).GetComponent(typeof(WaterBlock))).overEnemy = false;
+			((WaterBlock)col.gameObject.GetComponent(typeof(WaterBlock))).overEnemy = false;
 		}
 	}
 }
