@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Xml.Serialization;
 
 using Array = UnityScript.Lang.Array;
 
@@ -376,14 +375,14 @@ public class GenLevel : MonoBehaviour
 	public virtual void StartGame ()
 	{
 		// Пускаем в игру врагов, разогнав их хаотически по полю с постоянной скоростью, включаем collider у врагов
-		GameObject[] ar = GameObject.FindGameObjectsWithTag("enemy");
-		foreach (GameObject ua in ar)
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("enemy");
+		foreach (GameObject enemy in enemies)
 		{
-			if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) ua.rigidbody2D.AddForce(new Vector2(constSpeed, constSpeed));
-			else if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) ua.rigidbody2D.AddForce(new Vector2(-constSpeed,constSpeed));
-			else if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) ua.rigidbody2D.AddForce(new Vector2(constSpeed,-constSpeed));
-			else ua.rigidbody2D.AddForce(new Vector2(-constSpeed,-constSpeed));
-			ua.collider2D.enabled = true;
+			if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) enemy.rigidbody2D.AddForce(new Vector2(constSpeed, constSpeed));
+			else if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) enemy.rigidbody2D.AddForce(new Vector2(-constSpeed,constSpeed));
+			else if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) enemy.rigidbody2D.AddForce(new Vector2(constSpeed,-constSpeed));
+			else enemy.rigidbody2D.AddForce(new Vector2(-constSpeed,-constSpeed));
+			enemy.collider2D.enabled = true;
 		}
 	}
 	
@@ -465,14 +464,14 @@ public class GenLevel : MonoBehaviour
 				if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) 
 				{
 					rand_x = UnityEngine.Random.Range(-maxPos_w+0.001f, maxPos_w-0.001f);
-					rand_y = UnityEngine.Random.Range(0.001f, bl_w*2-0.001f);
+					rand_y = UnityEngine.Random.Range(0.001f, bl_w*border_h-0.001f);
 					rand_y = (count_h/2-border_h)*bl_w+rand_y;
 					if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) rand_y = -rand_y;
 				}
 				else 
 				{
 					rand_y = UnityEngine.Random.Range(-maxPos_h+0.001f, maxPos_h-0.001f);
-					rand_x = UnityEngine.Random.Range(0.001f, bl_w*2-0.001f);
+					rand_x = UnityEngine.Random.Range(0.001f, bl_w*border_w-0.001f);
 					rand_x = (count_w/2-border_w)*bl_w+rand_x;
 					if (UnityEngine.Random.Range(-1.0f, 1.0f) < 0) rand_x = -rand_x;
 				}
@@ -487,7 +486,7 @@ public class GenLevel : MonoBehaviour
 													vec,
 													Quaternion.identity); 
 													
-			((ee.collider2D)).enabled = false; // Отключаем врагу возможность сталкиваться с объектами
+			ee.collider2D.enabled = false; // Отключаем врагу возможность сталкиваться с объектами
 		}
 		
 		// Создание врагов {"вода"}
@@ -502,7 +501,7 @@ public class GenLevel : MonoBehaviour
 													vec, 
 													Quaternion.identity); 
 													
-			((we.collider2D)).enabled = false; // Отключаем врагу возможность сталкиваться с объектами
+			we.collider2D.enabled = false; // Отключаем врагу возможность сталкиваться с объектами
 		}
 		
 		// Анимация появления объектов
@@ -711,8 +710,8 @@ public class GenLevel : MonoBehaviour
 		gridWater.Clear();
 		
 		// Очистка от врагов
-		GameObject[] ar = GameObject.FindGameObjectsWithTag("enemy");
-		foreach (GameObject ua in ar) Destroy(ua);
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("enemy");
+		foreach (GameObject enemy in enemies) Destroy(enemy);
 	}
 	
 	public virtual IEnumerator gameOver ()
@@ -813,32 +812,32 @@ public class GenLevel : MonoBehaviour
 	*/
 	public virtual GameObject FindBlockByPos (Vector3 vec, bool is_top, bool is_left)
 	{
-		int i = 0, i2 = 0;
-		bool rBool = false;
+		int ir = 0, ic = 0;
+		bool found = false;
 		Vector3 vec_cur = centralPosBlock(vec);
-		if (is_top) i = count_h-1; else i = 0;
-		while ((i >= 0) && (i < count_h) && !rBool) 
+		if (is_top) ir = count_h-1; else ir = 0;
+		while ((ir >= 0) && (ir < count_h) && !found) 
 		{
-			if (is_left) i2 = 0; else i2 = count_w-1;
-			Vector3 vec_cur_inter = centralPosBlock(((WaterBlock)((gridWater[i] as Array)[i2] as ObjGridWater).block.GetComponent(typeof(WaterBlock))).pos);
+			if (is_left) ic = 0; else ic = count_w-1;
+			Vector3 vec_cur_inter = centralPosBlock(((WaterBlock)((gridWater[ir] as Array)[ic] as ObjGridWater).block.GetComponent(typeof(WaterBlock))).pos);
 			if (Mathf.Abs(vec_cur_inter.y - vec_cur.y) < koef) 
 			{
-				while ((i2 >= 0) && (i2 < count_w) && !rBool)
+				while ((ic >= 0) && (ic < count_w) && !found)
 				{ 
-					vec_cur_inter = centralPosBlock(((WaterBlock)((gridWater[i] as Array)[i2] as ObjGridWater).block.GetComponent(typeof(WaterBlock))).pos);
+					vec_cur_inter = centralPosBlock(((WaterBlock)((gridWater[ir] as Array)[ic] as ObjGridWater).block.GetComponent(typeof(WaterBlock))).pos);
 					if ((Mathf.Abs(vec_cur_inter.x - vec_cur.x) < koef) && (Mathf.Abs(vec_cur_inter.y - vec_cur.y) < koef))
 					{
-						rBool = true;
+						found = true;
 					}
 					else
 					{
-						if (is_left) i2++; else i2--;
+						if (is_left) ic++; else ic--;
 					}
 				}
 			}
-			if (!rBool) { if (is_top) i--; else i++; }
+			if (!found) { if (is_top) ir--; else ir++; }
 		}
-		return !rBool? null : ((gridWater[i] as Array)[i2] as ObjGridWater).block;
+		return !found? null : ((gridWater[ir] as Array)[ic] as ObjGridWater).block;
 	}
 	
 	/*
@@ -847,27 +846,27 @@ public class GenLevel : MonoBehaviour
 	*/
 	public virtual bool IsWaterBlockByPos (Vector3 vec, bool is_top, bool is_left)
 	{
-		GameObject rGO = FindBlockByPos(vec, is_top, is_left);
-		if (rGO != null) { if(((WaterBlock)rGO.GetComponent(typeof(WaterBlock))).isWater) return true; }
+		GameObject block = FindBlockByPos(vec, is_top, is_left);
+		if (block != null) { if(((WaterBlock)block.GetComponent(typeof(WaterBlock))).isWater) return true; }
 		return false;
 	}
 	
 	public virtual string formatThousand (string obj, string sep)
 	{
 		// разбить число на разряды
-		string rObj = string.Empty;
-		int rInt = 0;
-		if (int.TryParse(obj+string.Empty, out rInt))
+		string res = string.Empty;
+		int number = 0;
+		if (int.TryParse(obj, out number))
 		{
-			int rInt2 = 0;
-			while ((rInt / 1000) > 0) 
+			int group = 0;
+			while ((number / 1000) > 0) 
 			{
-				rInt2 = (rInt % 1000);
-				rObj = ((rInt2 >= 100) ? rInt2.ToString() : ((rInt2 >= 10) ? "0"+rInt2 : "00"+rInt2)) + ((rObj.Length > 0) ? sep : string.Empty) + rObj;
-				rInt /= 1000;
+				group = (number % 1000);
+				res = ((group >= 100) ? group.ToString() : ((group >= 10) ? "0"+group : "00"+group)) + ((res.Length > 0) ? sep : string.Empty) + res;
+				number /= 1000;
 			}
-			rObj = (rInt % 1000) + ((rObj.Length > 0) ? sep : string.Empty) + rObj;
+			res = (number % 1000) + ((res.Length > 0) ? sep : string.Empty) + res;
 		}
-		return rObj;
+		return res;
 	}
 }
