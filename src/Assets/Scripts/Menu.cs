@@ -45,12 +45,12 @@ public class Menu : MonoBehaviour
     
     public void  StartMoveEnemy (){
         Time.timeScale = 1;
-        foreach (GameObject  enm in GameObject.FindGameObjectsWithTag("enemy")) 
-            if (enm.rigidbody2D.velocity.x == 0 && enm.rigidbody2D.velocity.y==0) 
-                if (Random.Range(-1f, 1f) < 0) enm.rigidbody2D.AddForce(new Vector2(constSpeed, constSpeed)); else
-                if (Random.Range(-1f, 1f) < 0) enm.rigidbody2D.AddForce(new Vector2(-constSpeed, constSpeed)); else
-                if (Random.Range(-1f, 1f) < 0) enm.rigidbody2D.AddForce(new Vector2(constSpeed, -constSpeed)); else
-                enm.rigidbody2D.AddForce(new Vector2(-constSpeed, -constSpeed));
+        foreach (GameObject  enemy in GameObject.FindGameObjectsWithTag("enemy")) 
+            if (enemy.rigidbody2D.velocity.x == 0 && enemy.rigidbody2D.velocity.y==0) 
+                if (Random.Range(-1f, 1f) < 0) enemy.rigidbody2D.AddForce(new Vector2(constSpeed, constSpeed)); else
+                if (Random.Range(-1f, 1f) < 0) enemy.rigidbody2D.AddForce(new Vector2(-constSpeed, constSpeed)); else
+                if (Random.Range(-1f, 1f) < 0) enemy.rigidbody2D.AddForce(new Vector2(constSpeed, -constSpeed)); else
+                enemy.rigidbody2D.AddForce(new Vector2(-constSpeed, -constSpeed));
     }
     
     public void  OnGUI (){
@@ -175,10 +175,10 @@ public class Menu : MonoBehaviour
             }
         } else if (type == TypeMenu.Helper) {
             GUI.Box(new Rect(Screen.width / 2 - width, Screen.height / 2 - height * 3, width * 2, height * 8.5f),string.Empty);
-            GUIContent hc = new GUIContent(LM.Text("help","help"));
-            float frhi = GSkin.label.CalcHeight(hc, width*2)+height*2;
-            scrollPosition = GUI.BeginScrollView(new Rect(Screen.width / 2 - width, Screen.height / 2 - height * 3, width*2, height*6.5f),scrollPosition,new Rect(0,0,width*1.8f,frhi));
-            GUI.Label(new Rect(0,0,width*1.8f,frhi),LM.Text("help","help"));
+            GUIContent helpContent = new GUIContent(LM.Text("help","help"));
+            float helpHeight = GSkin.label.CalcHeight(helpContent, width*2)+height*2;
+            scrollPosition = GUI.BeginScrollView(new Rect(Screen.width / 2 - width, Screen.height / 2 - height * 3, width*2, height*6.5f),scrollPosition,new Rect(0,0,width*1.8f,helpHeight));
+            GUI.Label(new Rect(0,0,width*1.8f,helpHeight),LM.Text("help","help"));
             GUI.EndScrollView();
             if (GUI.Button(new Rect(Screen.width / 2 - width / 2, Screen.height / 2 + height * 4.25f, width, height), LM.Text("menu","back"))) type = TypeMenu.Main;
         } else if (isEditName){
@@ -223,9 +223,9 @@ public class Menu : MonoBehaviour
             }
             GUI.BeginGroup(new Rect(Screen.width/2-width,Screen.height/2-height*2,width*2,height*6));
             for (int i = 0;i <= 6;i++) {
-                ObjScore bscr = null;
-                if ((i > 0) && (HSC.arScores.length > 0) && (HSC.arScores.length >= i)) bscr = HSC.arScores[i-1] as ObjScore;
-                if ((bscr != null) && (HSC.curScore != null) && (bscr.Pos == HSC.curScore.Pos)) GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHSCur.box); 
+                ObjScore row = null;
+                if ((i > 0) && (HSC.arScores.length > 0) && (HSC.arScores.length >= i)) row = HSC.arScores[i-1] as ObjScore;
+                if ((row != null) && (HSC.curScore != null) && (row.Pos == HSC.curScore.Pos)) GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHSCur.box); 
                 else GUI.Box(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty,GSkinItemHS.box);
                 if (i == 0) {
                     GUI.BeginGroup(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty);
@@ -234,12 +234,12 @@ public class Menu : MonoBehaviour
                     GUI.Label(new Rect(width*1.35f,0,width*0.4f,height*0.7f),LM.Text("hitable_head","score"),GSkinItemSepHead.label);
                     GUI.Label(new Rect(width*1.75f,0,width*0.25f,height*0.7f),LM.Text("hitable_head","level"),GSkinItemSepHead.label);
                     GUI.EndGroup();
-                } else if (bscr != null) {
+                } else if (row != null) {
                     GUI.BeginGroup(new Rect(0,height*(0.7f*i),width*2,height*0.7f),string.Empty);
-                    GUI.Label(new Rect(0,0,width*0.4f,height*0.7f),formatThousand(bscr.Pos," "),GSkinItemSep.label);
-                    GUI.Label(new Rect(width*0.4f,0,width*0.95f,height*0.7f),bscr.Name,GSkinItemSep.label);
-                    GUI.Label(new Rect(width*1.35f,0,width*0.4f,height*0.7f),formatThousand(bscr.Score," "),GSkinItemSep.label);
-                    GUI.Label(new Rect(width*1.75f,0,width*0.25f,height*0.7f),formatThousand(bscr.Level," "),GSkinItemSep.label);
+                    GUI.Label(new Rect(0,0,width*0.4f,height*0.7f),formatThousand(row.Pos," "),GSkinItemSep.label);
+                    GUI.Label(new Rect(width*0.4f,0,width*0.95f,height*0.7f),row.Name,GSkinItemSep.label);
+                    GUI.Label(new Rect(width*1.35f,0,width*0.4f,height*0.7f),formatThousand(row.Score," "),GSkinItemSep.label);
+                    GUI.Label(new Rect(width*1.75f,0,width*0.25f,height*0.7f),formatThousand(row.Level," "),GSkinItemSep.label);
                     GUI.EndGroup();
                 }
             }
@@ -263,11 +263,11 @@ public class Menu : MonoBehaviour
     public string formatThousand (string obj,string sep){
         string res = string.Empty;
         int number;
-        if (int.TryParse(obj+string.Empty,out number)) {
-            int zz;
+        if (int.TryParse(obj,out number)) {
+            int group;
 			for (;number / 1000 > 0; number /= 1000){
-                zz = number % 1000;
-                res = ((zz >= 100) ? zz + string.Empty : ((zz >= 10) ? "0"+zz : "00"+zz)) + ((res.Length <= 0) ? string.Empty : sep) + res;
+                group = number % 1000;
+                res = ((group >= 100) ? group + string.Empty : ((group >= 10) ? "0"+group : "00"+group)) + ((res.Length <= 0) ? string.Empty : sep) + res;
 			}
 			res = (number % 1000)+((res.Length<=0)?string.Empty:sep)+res;
         }
